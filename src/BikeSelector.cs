@@ -24,7 +24,7 @@ public GameObject vidpanel;
      string[] SPEED={"200","250","275","300"};
 string[] acc = {"250","278","295","310"};
 string[] ctrl = {"100","120","150","180"};
-int[] bikeprices = { 0, 800, 2, 4,200,350,350,400,450,500 };
+int[] bikeprices = { 0, 800, 1000, 1500,200,250,350,400,450,500 };
     int[] numberofvideos = {};
 public Animator cam;
 public static BikeSelector instance;
@@ -53,7 +53,6 @@ public void givereward()
     }
   
     void Start () {
-        bikes[0].SetActive(true);
         // Resets time, since pausing sets timeScale to 0 and "home" loads this scene without
         // restoring it.
         Time.timeScale = 1; 

@@ -178,9 +178,9 @@ public static GamePlay instance;
     }
     IEnumerator strt()
     {
-        // Counts shown go from 0 to j-1, one coin sound per step. Each tiny wait still yields at
+        // Counts shown go from 0 to j, one coin sound per step. Each tiny wait still yields at
         // least one frame.
-        for (int i = 0; i < j; i++)
+        for (int i = 0; i <= j; i++)
         {
             audiomaneger.inst.coinfalling();
             levelcoin.text = i + "";
@@ -194,7 +194,7 @@ public static GamePlay instance;
     }
     IEnumerator strt1()
     {
-        for (int i = 0; i < j; i++)
+        for (int i = 0; i <= j; i++)
         {
             audiomaneger.inst.coinfalling();
             levelcoin1.text = i + "";

@@ -56,7 +56,7 @@ public void turn()
 }
 public void turnleft()
 {
-	player=GameObject.FindGameObjectWithTag("player");
+	player=GameObject.FindGameObjectWithTag("Player");
 player.GetComponent<Rigidbody>().AddTorque(transform.right*-5000);
 Debug.Log("gggggggg");
 }
