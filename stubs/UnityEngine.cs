@@ -8,14 +8,14 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using System.Text;
 using UnityEngine.Events;
 
 namespace UnityEngine
 {
     /// <summary>
-    /// The frame loop: scene objects, scene loads, Invoke and coroutine waits, contacts.
+    /// The frame loop: scene objects, scene loads, Invoke and coroutine waits, contacts. A script's
+    /// exception is logged and the frame goes on, as in Unity.
     /// </summary>
     public static class Engine
     {
@@ -182,7 +182,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                Debug.Log(e.InnerException);
             }
         }
     }
