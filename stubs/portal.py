@@ -28,6 +28,9 @@ class Portal(BaseHTTPRequestHandler):
         with open(PICTURE, "rb") as picture:
             self.answer("image/png", picture.read())
 
+    def log_message(self, *args):
+        pass
+
     def answer(self, kind, body):
         self.send_response(200)
         self.send_header("Content-Type", kind)
