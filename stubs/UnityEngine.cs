@@ -434,8 +434,12 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out int value) ? value : defaultValue;
 
+        /// <summary>
+        /// Writes the file only on a change: BikeSelector.Update sets the same keys every frame.
+        /// </summary>
         public static void SetInt(string key, int value)
         {
+            if (Prefs.TryGetValue(key, out int old) && old == value) return;
             Prefs[key] = value;
             File.WriteAllLines(file, Prefs.Select(p => p.Key + "=" + p.Value));
         }
