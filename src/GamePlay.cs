@@ -58,16 +58,20 @@ public static GamePlay instance;
 		if (companel.activeInHierarchy && c) {
             StartCoroutine(strt1());
         }
-        // While b is true the bike's speed is forced to 100 each frame. Otherwise time runs at 1.7
-        // and speedslow is invoked, and the delay is in scaled time, so 4 s ≈ 2.35 s real.
+        // While b is true the bike's speed is forced to 100 each frame. Otherwise time at 1 runs at
+        // 1.7, so a pause or slowdown holds until it sets 1 again, and speedslow is invoked once a
+        // boost; the delay is in scaled time, so 4 s ≈ 2.35 s real.
         if (b)
         {
             car.GetComponent<RCC_CarControllerV3>().speed = 100;
         }
-        else
+        else if (Time.timeScale == 1)
         {
             Time.timeScale = 1.7f;
-            Invoke("speedslow", 4);
+            if (!IsInvoking("speedslow"))
+            {
+                Invoke("speedslow", 4);
+            }
         }
 		
 
@@ -180,13 +184,13 @@ public static GamePlay instance;
     {
         // Counts shown go from 0 to j, one coin sound per step. Each tiny wait still yields at
         // least one frame.
+        c = false;
         for (int i = 0; i <= j; i++)
         {
             audiomaneger.inst.coinfalling();
             levelcoin.text = i + "";
 
             yield return new WaitForSeconds(0.001f);
-			c = false;
 
 
         }
@@ -194,13 +198,13 @@ public static GamePlay instance;
     }
     IEnumerator strt1()
     {
+        c = false;
         for (int i = 0; i <= j; i++)
         {
             audiomaneger.inst.coinfalling();
             levelcoin1.text = i + "";
 
             yield return new WaitForSeconds(0.01f);
-			c = false;
 
 
         }

@@ -58,6 +58,7 @@ public class JsonParsing : MonoBehaviour {
 		else{
 			Debug.Log("WWW Error: "+ www.error);
 		}
+		www.Dispose();
 	}
 	void Processjson(string jsonString){
 
@@ -74,6 +75,9 @@ public class JsonParsing : MonoBehaviour {
          	Texture2D tex = new Texture2D(4,4,TextureFormat.DXT1,false);
          	using ( WWW www = new WWW(url)){
          		yield return www;
+         		if(www.error!=null){
+         			yield break;
+         		}
          		Debug.Log("loaded");
 				panel.gameObject.SetActive(true);
 

@@ -95,13 +95,14 @@ public GameObject mainpanel,scenepanel,levelpanel,settingpanel,loadingpanel;
 		SceneManager.LoadSceneAsync (1);
     }
 	/// <summary>
-	/// Returns the lowest white index, or 0 if none is white.
+	/// Returns the lowest index that is not white, which is the count setsprite whitened, or 0 if
+	/// all are white.
 	/// </summary>
 	public int getCurrentActiveSprite()
 	{
 		for (int i = 0; i < onimage.Length; i++)
 		{
-			if (onimage[i].sprite == onwhite)
+			if (onimage[i].sprite != onwhite)
 			{
 				return i;
 			}
@@ -110,7 +111,7 @@ public GameObject mainpanel,scenepanel,levelpanel,settingpanel,loadingpanel;
 	}
 
 	/// <summary>
-	/// Whitens indices 0 to active-1 and never reverts to black. For example, setsprite(3) whitens
+	/// Whitens indices 0 to active-1 and blackens the rest. For example, setsprite(3) whitens
 	/// 0, 1 and 2.
 	/// </summary>
 	public void setsprite(int active)
@@ -123,6 +124,10 @@ public GameObject mainpanel,scenepanel,levelpanel,settingpanel,loadingpanel;
 				{
 					onimage[j].sprite = onwhite;
 				}
+			}
+			if (i >= active)
+			{
+				onimage[i].sprite = onblack;
 			}
 
 

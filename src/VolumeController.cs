@@ -18,21 +18,21 @@ public class VolumeController : MonoBehaviour
             }
             if (PlayerPrefs.GetInt("curVol") == 4)
             {
-                AudioListener.volume = 0.8f;
+                AudioListener.volume = 1f;
 
             }
             else if(PlayerPrefs.GetInt("curVol") == 3)
             {
-                AudioListener.volume = 0.6f;
+                AudioListener.volume = 0.8f;
 
             }
             else if (PlayerPrefs.GetInt("curVol") == 2)
             {
-                AudioListener.volume = 0.4f;
+                AudioListener.volume = 0.6f;
             }
             else if (PlayerPrefs.GetInt("curVol") == 1)
             {
-                AudioListener.volume = 0.2f;
+                AudioListener.volume = 0.4f;
             }
             else if (PlayerPrefs.GetInt("curVol") == 0)
             {
@@ -100,11 +100,20 @@ public class VolumeController : MonoBehaviour
         {
             if (curIndex <= 4)
             {
+                curIndex++;
+                if (curIndex >= 5)
+                {
+                    curIndex = 4;
+                }
                 for(int i = 0; i < curIndex; i++)
                 {
                     btnsArr[curIndex].sprite = whiteImg;
                 }
-                if(curIndex==3)
+                if(curIndex==4)
+                {
+                    AudioListener.volume = 1f;
+                }
+                else if(curIndex==3)
             	{
                 	AudioListener.volume = 0.8f;
                 }
@@ -118,18 +127,13 @@ public class VolumeController : MonoBehaviour
 
                 }
                 print(curIndex + " up");
-                curIndex++;
-                if (curIndex >= 5)
-                {
-                    curIndex = 4;
-                }
             }
         }
         else
         {
             AudioListener.volume = 0.2f;
-            btnsArr[curIndex].sprite = whiteImg;
             curIndex++;
+            btnsArr[curIndex].sprite = whiteImg;
         }
         PlayerPrefs.SetInt("curVol", curIndex);
     }

@@ -142,6 +142,11 @@ namespace UnityEngine
             waits.Add(new Wait { owner = owner, method = method, at = Time.time + time, repeat = repeat, frame = frame });
         }
 
+        internal static bool Invoking(MonoBehaviour owner, string method)
+        {
+            return waits.Any(w => w.owner == owner && w.method == method);
+        }
+
         static void Step(Wait w)
         {
             w.frame = frame;
@@ -320,6 +325,11 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Engine.Invoke(this, methodName, time, repeatRate);
+        }
+
+        public bool IsInvoking(string methodName)
+        {
+            return Engine.Invoking(this, methodName);
         }
 
         public static void print(object message)

@@ -158,18 +158,24 @@ public class GameTests
         Assert.Equal(0.8f, AudioListener.volume);
         Assert.Equal("blackImag", Get<Image>("bar4").sprite.name);
         Do("click voldown", "click volup");
-        Assert.Equal(0.6f, AudioListener.volume);
+        Assert.Equal(0.8f, AudioListener.volume);
+        Assert.Equal("whiteImg", Get<Image>("bar3").sprite.name);
         AudioListener.volume = 1;
         player.Start();
-        Assert.Equal(0.6f, AudioListener.volume);
+        Assert.Equal(0.8f, AudioListener.volume);
         Assert.Equal("whiteImg", Get<Image>("bar3").sprite.name);
+        Do("click setting", "click volup");
+        Assert.Equal(1f, AudioListener.volume);
+        Assert.Equal("whiteImg", Get<Image>("bar4").sprite.name);
     }
 
     [Fact]
     public void OnArrowsWhitenTheImages()
     {
-        Do("click setting", "click onright", "click onright", "click onleft");
+        Do("click setting", "click onright", "click onright");
         var images = Enumerable.Range(0, 5).Select(i => Get<Image>("on" + i).sprite.name);
+        Assert.Equal(new[] { "onwhite", "onwhite", "onblack", "onblack", "onblack" }, images);
+        Do("click onleft");
         Assert.Equal(new[] { "onwhite", "onblack", "onblack", "onblack", "onblack" }, images);
     }
 
@@ -252,6 +258,10 @@ public class GameTests
         Assert.Equal("", Text("slowtime"));
         Do("trigger speed");
         Assert.Equal("HIGH SPEED", Text("highspeed"));
+        Assert.Equal(1.7f, Time.timeScale);
+        Do("click pause", "wait 1");
+        Assert.Equal(0, Time.timeScale);
+        Do("click resume");
         Assert.Equal(1.7f, Time.timeScale);
         Do("wait 3", "trigger train");
         Assert.Equal("", Text("highspeed"));
