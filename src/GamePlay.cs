@@ -18,16 +18,16 @@ public GameObject stars;
 public GameObject maincam,failcam;
 public Text slowtime,highspeed,levelcoin,levelcoin1;
 public static GamePlay instance;
-	bool b=true;
-    int j;
-    bool c = true;
+	bool normalspeed=true;
+    int tally;
+    bool tallypending = true;
     /// <summary>
     /// Static so it survives scene loads. 0 tells MainMenu to open the level panel.
     /// </summary>
     public static int check=1;
     public void Awake()
     {
-		j = 0;
+		tally = 0;
         if (instance == null)
         {
             instance = this;
@@ -36,8 +36,8 @@ public static GamePlay instance;
     }
 	void Start () {
 		Time.timeScale = 1;
-		int car = PlayerPrefs.GetInt ("selected");
-        cars[car].SetActive(true);
+		int selected = PlayerPrefs.GetInt ("selected");
+        cars[selected].SetActive(true);
 		int level = PlayerPrefs.GetInt ("LEVELSELECTION");
 		levels [level].SetActive (true);
 		// The method is invoked by name, so renaming insten stops spawning. Stars appear every 2
@@ -50,18 +50,18 @@ public static GamePlay instance;
 	void Update () {
 		
 
-        if (failpanel.activeInHierarchy && c)
+        if (failpanel.activeInHierarchy && tallypending)
         {
 		
-			StartCoroutine (strt ());
+			StartCoroutine (failtally ());
         }
-		if (companel.activeInHierarchy && c) {
-            StartCoroutine(strt1());
+		if (companel.activeInHierarchy && tallypending) {
+            StartCoroutine(completetally());
         }
-        // While b is true the bike's speed is forced to 100 each frame. Otherwise time at 1 runs at
-        // 1.7, so a pause or slowdown holds until it sets 1 again, and speedslow is invoked once a
-        // boost; the delay is in scaled time, so 4 s ≈ 2.35 s real.
-        if (b)
+        // While normalspeed is true the bike's speed is forced to 100 each frame. Otherwise time at 1
+        // runs at 1.7, so a pause or slowdown holds until it sets 1 again, and speedslow is invoked
+        // once a boost; the delay is in scaled time, so 4 s ≈ 2.35 s real.
+        if (normalspeed)
         {
             car.GetComponent<RCC_CarControllerV3>().speed = 100;
         }
@@ -97,8 +97,8 @@ public static GamePlay instance;
 		}
 		if (col.gameObject.tag == "complete") {
 			audiomaneger.inst.comp();
-            // j is the end-of-level tally: 1 per coin plus 50 for finishing.
-            j = j + 50;
+            // The end-of-level tally: 1 per coin plus 50 for finishing.
+            tally = tally + 50;
 
             
           
@@ -120,7 +120,7 @@ public static GamePlay instance;
             Destroy(col.gameObject);
             audiomaneger.inst.speed();
             highspeed.text = "HIGH SPEED";
-            b = false;
+            normalspeed = false;
         }
         if (col.gameObject.tag == "coins")
         {
@@ -129,8 +129,8 @@ public static GamePlay instance;
             int value = PlayerPrefs.GetInt("coins");
             value = value +1;
             PlayerPrefs.SetInt("coins", value);
-            j = j + 1;
-            Debug.Log(j);
+            tally = tally + 1;
+            Debug.Log(tally);
         }
     }
     public void OnCollisionEnter(Collision co)
@@ -177,15 +177,15 @@ public static GamePlay instance;
     {
         highspeed.text = string.Empty;
         Time.timeScale = 1;
-        b = true;
+        normalspeed = true;
 
     }
-    IEnumerator strt()
+    IEnumerator failtally()
     {
-        // Counts shown go from 0 to j, one coin sound per step. Each tiny wait still yields at
+        // Counts shown go from 0 to tally, one coin sound per step. Each tiny wait still yields at
         // least one frame.
-        c = false;
-        for (int i = 0; i <= j; i++)
+        tallypending = false;
+        for (int i = 0; i <= tally; i++)
         {
             audiomaneger.inst.coinfalling();
             levelcoin.text = i + "";
@@ -196,10 +196,10 @@ public static GamePlay instance;
         }
 
     }
-    IEnumerator strt1()
+    IEnumerator completetally()
     {
-        c = false;
-        for (int i = 0; i <= j; i++)
+        tallypending = false;
+        for (int i = 0; i <= tally; i++)
         {
             audiomaneger.inst.coinfalling();
             levelcoin1.text = i + "";
