@@ -63,7 +63,7 @@ public void givereward()
 
         if (PlayerPrefs.HasKey("selected"))
         {
-            bikes[PlayerPrefs.GetInt("selected")].gameObject.SetActive(true);
+            bikes[PlayerPrefs.GetInt("selected")].SetActive(true);
              goText.SetActive(true);
             price.text = string.Empty;
             moneyImage.SetActive(false);
@@ -74,7 +74,7 @@ public void givereward()
         }
         else
         {
-            bikes[0].gameObject.SetActive(true);
+            bikes[0].SetActive(true);
         speedslide.text = SPEED[0];
         ctrlslider.text = ctrl[0];
         accslider.text = acc[0];
@@ -85,14 +85,13 @@ public void givereward()
         
         
         }
-        string vidch="vid";
-        if (PlayerPrefs.HasKey(vidch + 0))
+        if (PlayerPrefs.HasKey("vid" + 0))
         {
-            numberofvid.text = PlayerPrefs.GetInt(vidch + 0) + "";
+            numberofvid.text = PlayerPrefs.GetInt("vid" + 0) + "";
         }
         else
         {
-            numberofvid.text = string.Empty + vid[0] + "";
+            numberofvid.text = vid[0] + "";
             PlayerPrefs.SetInt("vid" + 0, vid[0]);
         }
         
@@ -138,20 +137,19 @@ public void givereward()
         
 
         }
-        string vid = "vid";
-        if (PlayerPrefs.HasKey(vid + i))
+        if (PlayerPrefs.HasKey("vid" + i))
         {
-            numberofvid.text = PlayerPrefs.GetInt(vid + i) + "";
+            numberofvid.text = PlayerPrefs.GetInt("vid" + i) + "";
         }
         else
         {
-            numberofvid.text = string.Empty + this.vid[i] + "";
-            PlayerPrefs.SetInt(vid + i, this.vid[i]);
+            numberofvid.text = vid[i] + "";
+            PlayerPrefs.SetInt("vid" + i, vid[i]);
         }
 
         // An ad count of 0 unlocks and selects the shown bike every frame. Bike 0 needs 0 ads, so
         // viewing it always makes it owned and selected.
-        if (PlayerPrefs.GetInt(vid + i) == 0)
+        if (PlayerPrefs.GetInt("vid" + i) == 0)
         {
             PlayerPrefs.SetInt("car" + i, 1);
             goText.SetActive(true);

@@ -79,7 +79,7 @@ public class JsonParsing : MonoBehaviour {
          			yield break;
          		}
          		Debug.Log("loaded");
-				panel.gameObject.SetActive(true);
+				panel.SetActive(true);
 
          		www.LoadImageIntoTexture(tex);
          		Rect rec = new Rect(0,0,tex.width,tex.height);

@@ -23,19 +23,17 @@ public GameObject mainpanel,scenepanel,levelpanel,settingpanel,loadingpanel;
 			onimage[i].sprite = onblack;
 		}
 		
-		string level = "level";
-
 		// Level 0 is never locked. The others need "level"+i equal to 1, set on clearing the
 		// previous level.
 		for (int i = 1; i < levels.Length; i++) {
-			if (PlayerPrefs.HasKey (level + i)&&PlayerPrefs.GetInt (level + i) == 1) {
-				levels [i].GetComponent<Button> ().interactable = true;
+			if (PlayerPrefs.HasKey ("level" + i)&&PlayerPrefs.GetInt ("level" + i) == 1) {
+				levels [i].interactable = true;
 
 			} 
 			else 
 			{
-				levels [i].GetComponent<Button>().interactable =false;
-				levels [i].GetComponent<Button>().image.sprite = lockimage;
+				levels [i].interactable =false;
+				levels [i].image.sprite = lockimage;
 			
 			}
 
