@@ -213,8 +213,8 @@ public static GamePlay instance;
     IEnumerator fail()
     {
         yield return new WaitForSeconds(2);
-        // An interstitial is shown when bol() allows it, otherwise a rewarded video.
-        if(ShowInterstitialScript.instance.bol())   
+        // An interstitial is shown when one is loaded, otherwise a rewarded video.
+        if(ShowInterstitialScript.instance.IsLoaded())   
         {
 
             ShowInterstitialScript.instance.ShowInterstitialButtonClicked();

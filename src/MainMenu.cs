@@ -138,8 +138,8 @@ public GameObject mainpanel,scenepanel,levelpanel,settingpanel,loadingpanel;
 		Debug.Log(active);
 		if (active!= onimage.Length - 1)
 		{
-			int setactivecar = active + 1;
-			setsprite(setactivecar);
+			int setactivesprite = active + 1;
+			setsprite(setactivesprite);
 		}
 	}
 	public void leftbtnlistner()
@@ -147,8 +147,8 @@ public GameObject mainpanel,scenepanel,levelpanel,settingpanel,loadingpanel;
 		int active = getCurrentActiveSprite();
 		if (active != 0)
 		{
-			int setactivecar = active - 1;
-			setsprite(setactivecar);
+			int setactivesprite = active - 1;
+			setsprite(setactivesprite);
 		}
 
 	}

@@ -19,7 +19,7 @@ InterstitialAd interstitial;
         interstitial = new InterstitialAd(adUnitId);
         interstitial.LoadAd(new AdRequest.Builder().Build());
     }
-    public bool bol()
+    public bool IsLoaded()
     {
         return interstitial.IsLoaded();
     }
